@@ -11,7 +11,7 @@ namespace Fensalix.Talk.View.Internal
     /// <summary>
     /// 登場コマンドを再生するビューコンポーネント。
     /// </summary>
-    internal interface IAppearCommandView : ITalkCommandView
+    internal interface IAppearCommandView : ITalkCommandView, View.IAppearCommandView
     {
         /// <summary>
         /// 初期化を行います。

@@ -15,7 +15,7 @@ namespace Fensalix.Talk.View.Test
     /// <summary>
     /// 選択肢コマンドビューのインターフェース。
     /// </summary>
-    internal interface IChoiceCommandView : ITalkCommandView
+    internal interface IChoiceCommandView : ITalkCommandView, View.IChoiceCommandView
     {
         /// <summary>
         /// 初期化を行います。

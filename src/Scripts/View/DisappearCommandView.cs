@@ -10,7 +10,7 @@ namespace Fensalix.Talk.View.Internal
     /// <summary>
     /// 退場コマンドを再生するビューコンポーネント。
     /// </summary>
-    internal interface IDisappearCommandView : ITalkCommandView
+    internal interface IDisappearCommandView : ITalkCommandView, View.IDisappearCommandView
     {
         /// <summary>
         /// 初期化を行います。

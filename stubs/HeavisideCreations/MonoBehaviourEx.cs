@@ -1,0 +1,12 @@
+// Heaviside Creations のフレームワーク (HeavisideCreations.MonoBehaviourEx) のスタンドインです。
+using UnityEngine;
+
+namespace HeavisideCreations
+{
+    /// <summary>
+    /// フレームワークの MonoBehaviour 基底クラスです。
+    /// </summary>
+    public class MonoBehaviourEx : MonoBehaviour
+    {
+    }
+}
