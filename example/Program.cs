@@ -15,7 +15,7 @@ try
     player.Finish();
     return 0;
 }
-catch (Exception exception) when (exception is FormatException or TimeoutException or KeyNotFoundException)
+catch (Exception exception) when (exception is FormatException or TimeoutException or ArgumentException or KeyNotFoundException)
 {
     Console.Error.WriteLine($"{path}:{lineNumber}: {exception.Message}");
     return 1;

@@ -80,7 +80,7 @@ namespace Fensalix.Example
             var keys = new Queue<string>(parts.Length > 1 ? parts[1].Split((char[])null, StringSplitOptions.RemoveEmptyEntries) : Array.Empty<string>());
             words = parts[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             var kind = words[0].TrimStart('!');
-            var isWaiting = this.Play(line, kind, words, keys.Count > 0, out var person);
+            var isWaiting = this.Play(line, kind, words, out var person);
 
             var frames = 0;
             while (isWaiting())
@@ -109,7 +109,7 @@ namespace Fensalix.Example
         /// <summary>
         /// 行を再生し、その行が待つ間 true を返す関数を返します。
         /// </summary>
-        private Func<bool> Play(string line, string kind, string[] words, bool hasKeys, out int person)
+        private Func<bool> Play(string line, string kind, string[] words, out int person)
         {
             var anim = words.FirstOrDefault(word => word.StartsWith("anim="));
             var arguments = words.Where(word => word != anim).ToArray();
@@ -209,7 +209,7 @@ namespace Fensalix.Example
         {
             var seen = kind switch
             {
-                "message" => $"name {this.m_Scene.NameText.text} ({this.m_Scene.NameText.font.name}); text {string.Join(" / ", this.m_Scene.LineTexts.Select(text => text.text))}; smartphone {(this.m_Scene.TalkView.CanOpenSmartPhone ? "can open" : "cannot open")}",
+                "message" => $"name {this.m_Scene.NameText.text} ({this.m_Scene.NameText.font.name}, {this.m_Scene.NameText.fontSharedMaterial.name}); text {string.Join(" / ", this.m_Scene.LineTexts.Select(text => text.text))}; smartphone {(this.m_Scene.TalkView.CanOpenSmartPhone ? "can open" : "cannot open")}",
                 "skip" => $"skip key help {(this.m_Scene.SkipKeyHelp.activeSelf ? "shown" : "hidden")}",
                 "se" or "bgm" => $"sound {string.Join(", ", this.m_Scene.SoundPlayer.Requests.Skip(this.m_SoundRequestCount))}",
                 "appear" or "disappear" or "move" => $"on stage {string.Join(", ", this.m_Persons.Select(this.m_Scene.Characters.GetCharacterFromIndex).OfType<Character.Character>().Select(character => $"{character.gameObject.name} at {character.Position.Name}"))}",
@@ -218,7 +218,7 @@ namespace Fensalix.Example
                 "disposeprops" => $"cards {this.m_Scene.Cards.transform.childCount}, chips {this.m_Scene.Chips.transform.childCount}",
                 "showimage" or "startimage" or "finishimage" => Object.FindObjectsOfType<SmartPhoneImageView>().Select(image => $"image open, key help {string.Join(", ", ((KeyHelpListView)image.KeyHelpListView).Shown.Select(help => $"{help.MessageId} [{string.Join(" ", help.Keys)}]"))}").FirstOrDefault() ?? "image closed",
                 "fov" => $"FOV {this.m_Scene.Camera.Fov:0.0}",
-                "log" => Object.FindObjectsOfType<MessageLogView>().Select(view => $"scroll {view.gameObject.transform.Find("Scroll").gameObject.transform.anchoredPosition.y:0}").FirstOrDefault() ?? "closed",
+                "log" => Object.FindObjectsOfType<MessageLogView>().Select(view => $"scroll {((RectTransform)view.transform.Find("Scroll")).anchoredPosition.y:0}").FirstOrDefault() ?? "closed",
                 "language" => $"language {this.m_Scene.MessageManager.Language.Value}",
                 _ => kind,
             };

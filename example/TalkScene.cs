@@ -113,6 +113,8 @@ namespace Fensalix.Example
 
             scene.SetActive(true);
             this.TalkView = ServiceLocator.Resolve<ITalkView>();
+
+            // Unity と同じく、会話が始まる前に最初のフレーム (Start) を回します。
             this.RunFrame();
         }
 

@@ -138,7 +138,7 @@ namespace Fensalix.Tests
         {
             var view = this.OpenLog((0, "MID_ONE"), (0, "MID_HELLO"), (1, "MID_ONE"), (0, "MID_ONE"));
 
-            var scroll = view.gameObject.transform.Find("Scroll");
+            var scroll = view.transform.Find("Scroll");
             var groups = Enumerable.Range(0, scroll.childCount).Select(scroll.GetChild)
                 .Select(group => (group.Find("Name").GetComponent<TMPro.TextMeshProUGUI>().text, group.Find("Items").childCount));
             Assert.Equal(new[] { ("「ルカ」", 1), ("「ミナ」", 1), ("「ルカ」", 2) }, groups);
@@ -149,12 +149,12 @@ namespace Fensalix.Tests
         {
             var shortView = this.OpenLog((0, "MID_ONE"));
             Assert.False(shortView.IsScrollable);
-            Assert.False(shortView.gameObject.transform.Find("ScrollBar").gameObject.activeSelf);
+            Assert.False(shortView.transform.Find("ScrollBar").gameObject.activeSelf);
             Object.Destroy(shortView.gameObject);
 
             var view = this.OpenLog((0, "MID_HELLO"), (1, "MID_HELLO"), (0, "MID_HELLO"));
-            var scroll = view.gameObject.transform.Find("Scroll").gameObject.transform;
-            var thumb = view.gameObject.transform.Find("ScrollBar").Find("Thumb").gameObject.transform;
+            var scroll = (RectTransform)view.transform.Find("Scroll");
+            var thumb = (RectTransform)view.transform.Find("ScrollBar").Find("Thumb");
             Assert.True(view.IsScrollable);
             Assert.InRange(thumb.sizeDelta.y, 1.0f, 199.0f);
 

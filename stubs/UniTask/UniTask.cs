@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -15,6 +16,11 @@ namespace Cysharp.Threading.Tasks
     public readonly struct UniTask
     {
         private static readonly List<(Func<bool> IsDone, CancellationToken Token, TaskCompletionSource Source)> s_Waiters = new();
+
+        /// <summary>
+        /// UniTaskVoid が投げた、まだ投げ直していない例外です。
+        /// </summary>
+        internal static ExceptionDispatchInfo s_Unhandled;
 
         private readonly Task m_Task;
 
@@ -60,7 +66,7 @@ namespace Cysharp.Threading.Tasks
         }
 
         /// <summary>
-        /// フレームごとに待機中の条件を調べます。(エンジンのフレームループから呼ばれます)
+        /// フレームごとに待機中の条件を調べ、UniTaskVoid が投げた例外があれば投げ直します。(エンジンのフレームループから呼ばれます)
         /// </summary>
         internal static void Tick()
         {
@@ -72,11 +78,16 @@ namespace Cysharp.Threading.Tasks
                     waiter.Source.TrySetResult();
                 }
             }
+
+            var unhandled = s_Unhandled;
+            s_Unhandled = null;
+            unhandled?.Throw();
         }
 
         internal static void Clear()
         {
             s_Waiters.Clear();
+            s_Unhandled = null;
         }
     }
 

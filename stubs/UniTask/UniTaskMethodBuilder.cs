@@ -52,7 +52,7 @@ namespace Cysharp.Threading.Tasks
     }
 
     /// <summary>
-    /// UniTaskVoid のビルダーです。キャンセルによる終了は握りつぶし、それ以外の例外は呼び出し元へ投げ直します。
+    /// UniTaskVoid のビルダーです。キャンセルによる終了は握りつぶし、それ以外の例外は次のフレームの終わりにフレームループから投げます。
     /// </summary>
     public struct UniTaskVoidMethodBuilder
     {
@@ -74,7 +74,7 @@ namespace Cysharp.Threading.Tasks
         {
             if (exception is not OperationCanceledException)
             {
-                ExceptionDispatchInfo.Throw(exception);
+                UniTask.s_Unhandled ??= ExceptionDispatchInfo.Capture(exception);
             }
         }
 
