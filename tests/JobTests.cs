@@ -21,6 +21,9 @@ namespace Fensalix.Tests
             Assert.Equal("JapaneseFont", this.m_Scene.NameText.font.name);
             Assert.False(this.m_Scene.Window.activeSelf);
             Assert.InRange(seconds, 1.9f, 2.0f);
+
+            this.Run("text MID_GAP あ\\n\\nい", "message 0 MID_GAP 0");
+            Assert.Equal(new[] { "あ", "", "い" }, this.LineTexts);
         }
 
         [Fact]

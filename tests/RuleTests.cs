@@ -67,6 +67,10 @@ namespace Fensalix.Tests
             Assert.Equal(new[] { "あい", "<color=#D70035>う</color>え", "" }, this.LineTexts);
             Assert.Equal(new[] { 5 }, ids);
             Assert.True(state.IsFinished);
+
+            var empty = new PlayTextState(new[] { "", "か" }, 1.0f, this.Views);
+            empty.TriggerButton();
+            Assert.Equal(new[] { "", "か" }, this.LineTexts[..2]);
         }
 
         [Fact]

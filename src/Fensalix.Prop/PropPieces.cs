@@ -12,9 +12,9 @@ namespace Fensalix.Prop
         /// </summary>
         public void Clear()
         {
-            while (this.transform.childCount > 0)
+            for (var i = this.transform.childCount - 1; i >= 0; i--)
             {
-                Object.Destroy(this.transform.GetChild(0).gameObject);
+                Object.Destroy(this.transform.GetChild(i).gameObject);
             }
         }
     }

@@ -345,6 +345,11 @@ namespace Fensalix.Talk.View
 
         private float ProceedLetter()
         {
+            if (m_LetterIndex >= m_TextLines[m_LineIndex].Length)
+            {
+                return 0;
+            }
+
             var letter = m_TextLines[m_LineIndex][m_LetterIndex];
             var isMarkup = false;
             if (letter == '<')
