@@ -128,7 +128,7 @@ namespace Fensalix.Talk.View
             {
                 if (input.IsKeyPressing(KeyCode.UpArrow))
                 {
-                    this.m_ScrollVector = -360.0f;
+                    this.m_ScrollVector = -c_ScrollSensitivity;
                 }
                 else if (input.IsKeyPressing(KeyCode.DownArrow))
                 {
