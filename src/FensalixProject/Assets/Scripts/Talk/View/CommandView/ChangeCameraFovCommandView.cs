@@ -62,10 +62,10 @@ namespace Fensalix.Talk.View
                 return;
             }
 
-            CameraHorizontalShake(command, camera, m_CancellationDisposable.Token).Forget();
+            ChangeFov(command, camera, m_CancellationDisposable.Token).Forget();
             return;
 
-            async UniTaskVoid CameraHorizontalShake(Fensalix.Talk.Model.IChangeCameraFovCommand command, ICamera camera, CancellationToken ct)
+            async UniTaskVoid ChangeFov(Fensalix.Talk.Model.IChangeCameraFovCommand command, ICamera camera, CancellationToken ct)
             {
                 NeedsWait = true;
                 await camera.ChangeFov(command.TargetFov, transitionDuration: command.TransitionDuration, ct: m_CancellationDisposable.Token);
