@@ -35,10 +35,10 @@ namespace Fensalix.Talk.View
             this.m_NameFontSwitcher.SetPersonIndex(personIndex);
 
             var y = 0.0f;
-            foreach (var delayCommand in commands)
+            foreach (var command in commands)
             {
                 var itemView = UnityEngine.Object.Instantiate(this.m_ItemPrefab, this.m_ItemParent).GetComponent<MessageLogItemView>();
-                itemView.SetCommand(delayCommand);
+                itemView.SetCommand(command);
                 itemView.RectTransform.anchoredPosition = new Vector2(0.0f, -y);
                 y += itemView.RectTransform.sizeDelta.y;
                 y += this.m_IntervalY;
