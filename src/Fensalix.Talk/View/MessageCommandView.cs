@@ -37,7 +37,7 @@ namespace Fensalix.Talk.View.Internal
             m_SoundPlayer = ServiceLocator.Resolve<ISoundPlayer>();
             m_AssetCache = ServiceLocator.Resolve<IAssetCache>();
 
-            // メッセージスキップ入力の決定时の処理
+            // メッセージスキップ入力の決定時の処理
             m_SkipInput.Decided
                 .Subscribe(_ =>
                 {

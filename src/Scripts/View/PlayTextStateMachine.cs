@@ -68,7 +68,7 @@ namespace Fensalix.Talk.View
         /// ステートを列挙します。
         /// </summary>
         /// <returns>列挙子</returns>
-        protected override System.Collections.Generic.IEnumerable<IState> GetStateEnumerable()
+        protected override IEnumerable<IState> GetStateEnumerable()
         {
             {
                 var current = new PlayTextState(this.m_TextLines, this.m_TimeScale, this.m_LineTextViews);

@@ -322,7 +322,7 @@ namespace Fensalix.Talk.View
 
         private const string c_WaitCommandKey = "WaitCommand";
 
-        private System.Collections.Generic.HashSet<string> m_WaitKeys = new System.Collections.Generic.HashSet<string>();
+        private HashSet<string> m_WaitKeys = new HashSet<string>();
 
         private void PlayWaitCommand(IWaitCommand command)
         {

@@ -81,7 +81,7 @@ namespace Fensalix.Talk.View
                 time = PlayTextState.GetTotalDuration(lines) / fixedDuration;
             }
 
-            return PlayText(text.Split('\n'), time, isSkipEnabled, cancellationToken);
+            return PlayText(lines, time, isSkipEnabled, cancellationToken);
         }
 
         private UniTask PlayText(string[] lines, float timeScale, bool isSkipEnabled,
@@ -163,8 +163,8 @@ namespace Fensalix.Talk.View
         {
             [SerializeField] private Material[] m_Materials = null;
             public Material[] Materials => m_Materials;
-            [SerializeField] private TMPro.TMP_FontAsset m_Font = default;
-            public TMPro.TMP_FontAsset Font => m_Font;
+            [SerializeField] private TMP_FontAsset m_Font = default;
+            public TMP_FontAsset Font => m_Font;
         };
 
         private void Awake()
@@ -361,7 +361,7 @@ namespace Fensalix.Talk.View
                     if (endPosition >= 0)
                     {
                         var id = m_TextLines[m_LineIndex].Substring(m_LetterIndex + 2, endPosition - (m_LetterIndex + 2));
-                        m_GlossaryId = Int32.Parse(id);
+                        m_GlossaryId = int.Parse(id);
                         m_LineStringBuilder.Append(c_GlossaryStyleStart);
                         m_LetterIndex = endPosition + 1;
                         isMarkup = true;
