@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 namespace Fensalix.Tests
 {
     /// <summary>
-    /// JOBS.md の仕事ごとに1つ、例のプログラムと同じ行を会話シーンで再生します。
+    /// 仕事ごとに1つ、例のプログラムと同じ行を会話シーンで再生します。
     /// </summary>
     public class JobTests : TalkTestBase
     {
