@@ -1,4 +1,5 @@
 using System.Threading;
+using Fensalix.Talk.Model;
 using Cysharp.Threading.Tasks;
 using HeavisideCreations;
 using HeavisideCreations.Graphics.Camera;
@@ -51,7 +52,7 @@ namespace Fensalix.Talk.View
             NeedsWait = false;
         }
 
-        public void PlayCommand(Fensalix.Talk.Model.IChangeCameraFovCommand command, bool isImmediate)
+        public void PlayCommand(IChangeCameraFovCommand command, bool isImmediate)
         {
             m_isPlayed = true;
             var camera = ServiceLocator.Resolve<ICamera>();
@@ -65,7 +66,7 @@ namespace Fensalix.Talk.View
             ChangeFov(command, camera, m_CancellationDisposable.Token).Forget();
             return;
 
-            async UniTaskVoid ChangeFov(Fensalix.Talk.Model.IChangeCameraFovCommand command, ICamera camera, CancellationToken ct)
+            async UniTaskVoid ChangeFov(IChangeCameraFovCommand command, ICamera camera, CancellationToken ct)
             {
                 NeedsWait = true;
                 await camera.ChangeFov(command.TargetFov, transitionDuration: command.TransitionDuration, ct: m_CancellationDisposable.Token);
